@@ -1,0 +1,65 @@
+using System;
+using UnityEngine;
+using System.Collections;
+using Boo.Lang.Runtime;
+
+[Serializable]
+public class introtapplay : MonoBehaviour
+{
+	public Transform loadingimg;
+	bool loading;
+	GUILayer hit;
+
+	public void Start () {
+		// Hit tests go through the main camera's GUILayer, so that camera needs one.
+		hit = (GUILayer)Camera.main.GetComponent(typeof(GUILayer));
+		int num = 1000;
+		Vector3 vector = this.loadingimg.position;
+		// x = 1000 parks the loading image out of view until play is tapped.
+		vector.x = num;
+		this.loadingimg.position = vector;
+		this.loading = false;
+	}
+
+	public void Update () {
+		if (Input.GetMouseButton(0))
+		{
+			GUIElement gUIElement = this.hit.HitTest(Input.mousePosition);
+			if (gUIElement != null)
+			{
+				MonoBehaviour.print(gUIElement.name);
+				string name = gUIElement.name;
+				if (name == "guiPlay")
+				{
+					this.loading = true;
+					int num = -8;
+					Vector3 vector = this.loadingimg.position;
+					// x = -8 brings the loading image into view.
+					vector.x = num;
+					this.loadingimg.position = vector;
+					// Nothing here blocks repeat starts: each frame with the button held over
+					// guiPlay starts another load coroutine.
+					this.StartCoroutine_Auto(this.loadlevel());
+				}
+			}
+		}
+	}
+
+	public IEnumerator loadlevel () {
+		yield return this.StartCoroutine_Auto(this.LoadLevel());
+	}
+
+	public IEnumerator LoadLevel () {
+		AsyncOperation async = Application.LoadLevelAsync("main");
+		while (!async.isDone)
+		{
+			MonoBehaviour.print(RuntimeServices.op_Addition("%: ", async.progress));
+			// Spins 5 degrees about y once per frame until loading ends.
+			this.loadingimg.Rotate(0, 5, 0);
+			yield return null;
+		}
+	}
+
+	public void Main () {
+	}
+}
