@@ -76,7 +76,7 @@ namespace UnityEngine {
 				return new Vector3(Degrees(pitch), Degrees(yaw), Degrees(roll));
 			}
 		}
-		static float Degrees (float radians) { var d = radians * 180 / MathF.PI; return d < 0 ? d + 360 : d; }
+		static float Degrees (float radians) { return (radians * 180 / MathF.PI + 360) % 360; }
 	}
 
 	public static class Mathf {
