@@ -101,6 +101,8 @@ public class androidmove : MonoBehaviour {
 	public void Update () {
 		//EVENTS
 		
+		// Look input is this frame's drag alone; a finger that stays still turns nothing.
+		rightFingerInput = new Vector2(0, 0);
 		foreach (Touch finger in Input.touches)
 		{
 			if (finger.phase == TouchPhase.Began)
@@ -224,7 +226,7 @@ public class androidmove : MonoBehaviour {
    			);
    			cameraPivot.localRotation = Quaternion.Slerp(
    				cameraPivot.localRotation,
-   				Quaternion.Euler(cameraPivot.localRotation.x-rotationY, 0, 0) * Quaternion.identity ,
+   				Quaternion.Euler(-rotationY, 0, 0) * Quaternion.identity ,
    				0.1f
    			);
    			

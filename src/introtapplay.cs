@@ -29,7 +29,7 @@ public class introtapplay : MonoBehaviour
 			{
 				MonoBehaviour.print(gUIElement.name);
 				string name = gUIElement.name;
-				if (name == "guiPlay")
+				if (name == "guiPlay" && !this.loading)
 				{
 					this.loading = true;
 					int num = -8;
@@ -37,8 +37,7 @@ public class introtapplay : MonoBehaviour
 					// x = -8 brings the loading image into view.
 					vector.x = num;
 					this.loadingimg.position = vector;
-					// Nothing here blocks repeat starts: each frame with the button held over
-					// guiPlay starts another load coroutine.
+					// Started once: while loading, a held button starts no other load.
 					this.StartCoroutine_Auto(this.loadlevel());
 				}
 			}

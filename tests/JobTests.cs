@@ -80,6 +80,9 @@ public class JobTests {
 		// Eased 10% of the way: yaw towards 25, pivot pitch towards -20.
 		Assert.Equal("(0.00, 2.50, 0.00)(358.00, 0.00, 0.00)", move.transform.rotation.eulerAngles.ToString() + move.cameraPivot.localEulerAngles);
 		Assert.Null(move.leftFingerID);
+		// A finger held still turns no further.
+		Frame(Finger(TouchPhase.Stationary, 610, 340));
+		Assert.Equal(25f, move.rotationX);
 	}
 
 	[Fact]
@@ -167,9 +170,10 @@ public class JobTests {
 
 		Input.mousePosition = new Vector3(400, 240, 0);
 		Assert.Equal("guiPlay|%: 0|", Frame());
-		Input.mouseHeld = false;
 		Assert.Equal(-8, loading.position.x);
-		Assert.Equal("%: 0.25|", Frame());
+		// Held on, the button starts no second load.
+		Assert.Equal("guiPlay|%: 0.25|", Frame());
+		Input.mouseHeld = false;
 		Assert.Equal(10, loading.rotation.eulerAngles.y, 3);
 		Frame(); Frame();
 		Assert.Equal("Main Camera,Caustics,Projector,Player", string.Join(",", Engine.objects.Take(4).Select(o => o.name)));
