@@ -1,7 +1,6 @@
 using System;
 using UnityEngine;
 using System.Collections;
-using Boo.Lang.Runtime;
 
 [Serializable]
 public class introtapplay : MonoBehaviour
@@ -38,21 +37,21 @@ public class introtapplay : MonoBehaviour
 					vector.x = num;
 					this.loadingimg.position = vector;
 					// Started once: while loading, a held button starts no other load.
-					this.StartCoroutine_Auto(this.loadlevel());
+					this.StartCoroutine(this.loadlevel());
 				}
 			}
 		}
 	}
 
 	public IEnumerator loadlevel () {
-		yield return this.StartCoroutine_Auto(this.LoadLevel());
+		yield return this.StartCoroutine(this.LoadLevel());
 	}
 
 	public IEnumerator LoadLevel () {
 		AsyncOperation async = Application.LoadLevelAsync("main");
 		while (!async.isDone)
 		{
-			MonoBehaviour.print(RuntimeServices.op_Addition("%: ", async.progress));
+			MonoBehaviour.print("%: " + async.progress);
 			// Spins 5 degrees about y once per frame until loading ends.
 			this.loadingimg.Rotate(0, 5, 0);
 			yield return null;

@@ -47,7 +47,7 @@ namespace UnityEngine {
 		internal bool started;
 		public static void print (object message) { Console.WriteLine(message); }
 		// Runs to the first yield at once; the frame step resumes it after.
-		public Coroutine StartCoroutine_Auto (IEnumerator routine) {
+		public Coroutine StartCoroutine (IEnumerator routine) {
 			var c = new Coroutine { routine = routine };
 			if (Engine.Resume(c)) Engine.coroutines.Add(c);
 			return c;
