@@ -26,7 +26,6 @@ namespace UnityEngine {
 		public GameObject gameObject;
 		public Transform transform { get { return gameObject.transform; } }
 		public override string name { get { return gameObject.name; } set { gameObject.name = value; } }
-		public Component GetComponent (Type type) { return gameObject.GetComponent(type); }
 		public T GetComponent<T> () where T : Component { return gameObject.GetComponent<T>(); }
 		// The object itself first, then each child's tree in turn.
 		public T[] GetComponentsInChildren<T> () where T : Component {
