@@ -102,7 +102,7 @@ public class androidmove : MonoBehaviour {
 		//EVENTS
 		
 		// Look input is this frame's drag alone; a finger that stays still turns nothing.
-		rightFingerInput = new Vector2(0, 0);
+		rightFingerInput = Vector2.zero;
 		foreach (Touch finger in Input.touches)
 		{
 			if (finger.phase == TouchPhase.Began)
@@ -120,25 +120,21 @@ public class androidmove : MonoBehaviour {
 					leftFingerCenter = finger.position;
 					
 					// Pixels divided by screen size give viewport coordinates.
-					var outlineX = finger.position.x/Screen.width;
 					var outlinePosX = moveOutline.transform.position;
-					outlinePosX.x = outlineX;
+					outlinePosX.x = finger.position.x/Screen.width;
 	                moveOutline.transform.position = outlinePosX;
 					
-					var outlineY = finger.position.y/Screen.height;
 					var outlinePosY = moveOutline.transform.position;
-					outlinePosY.y = outlineY;
+					outlinePosY.y = finger.position.y/Screen.height;
 	                moveOutline.transform.position = outlinePosY;
 					
 					
-					var padX = finger.position.x/Screen.width;
 					var padPosX = movePad.transform.position;
-					padPosX.x = padX;
+					padPosX.x = finger.position.x/Screen.width;
 	                movePad.transform.position = padPosX;
 					
-					var padY = finger.position.y/Screen.height;
 					var padPosY = movePad.transform.position;
-					padPosY.y = padY;
+					padPosY.y = finger.position.y/Screen.height;
 	                movePad.transform.position = padPosY;
 				}
 				else
@@ -167,14 +163,12 @@ public class androidmove : MonoBehaviour {
 						
 						// The knob follows the clamped offset, so it never goes more than
 						// moveStickDiff pixels from the center.
-						var movedPadX = leftFingerCenter.x/Screen.width+mDiff.normalized.x*(stickPercent/100)*moveStickDiff/Screen.width;
 						var movedPadPosX = movePad.transform.position;
-						movedPadPosX.x = movedPadX;
+						movedPadPosX.x = leftFingerCenter.x/Screen.width+mDiff.normalized.x*(stickPercent/100)*moveStickDiff/Screen.width;
 	                	movePad.transform.position = movedPadPosX;
 						
-						var movedPadY = leftFingerCenter.y/Screen.height+mDiff.normalized.y*(stickPercent/100)*moveStickDiff/Screen.height;
 						var movedPadPosY = movePad.transform.position;
-						movedPadPosY.y = movedPadY;
+						movedPadPosY.y = leftFingerCenter.y/Screen.height+mDiff.normalized.y*(stickPercent/100)*moveStickDiff/Screen.height;
 	                	movePad.transform.position = movedPadPosY;
 					}
 					
@@ -198,13 +192,13 @@ public class androidmove : MonoBehaviour {
 					moveOutline.transform.position = new Vector2(-1, -1);
 					
 					leftFingerID = -1;
-					leftFingerInput = new Vector2(0, 0);
+					leftFingerInput = Vector2.zero;
 				}
 				
 				if (object.Equals(finger.fingerId, rightFingerID))
 				{
 					rightFingerID = -1;
-					rightFingerInput = new Vector2(0, 0);
+					rightFingerInput = Vector2.zero;
 				}
 			}
 
