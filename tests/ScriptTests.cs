@@ -7,12 +7,12 @@ using Xunit;
 // The stand-in's scene is static, so tests run one at a time, each from an empty scene.
 [assembly: CollectionBehavior(DisableTestParallelization = true)]
 
-// Each job runs in the levels as the example builds them, on an 800x480 screen.
-public class JobTests {
+// Each script runs in the levels as the example builds them, on an 800x480 screen.
+public class ScriptTests {
 	readonly StringWriter output = new StringWriter();
 	const string Parked = "(-1.00, -1.00, 0.00)";
 
-	public JobTests () {
+	public ScriptTests () {
 		Engine.Clear();
 		Console.SetOut(output);
 	}
